@@ -18,6 +18,7 @@ public class MoveXModifier : BaseModifier
         : base(duration, fromValue, toValue, easeFunction)
     {
         this.transform = transform;
+        this.tempPos = transform.position;
     }
 
 
