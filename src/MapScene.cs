@@ -157,7 +157,7 @@ public class MapScene : BaseScene
                 forestText.fontStyle = TMPro.FontStyles.Bold;
                 hardcoreText.fontStyle = TMPro.FontStyles.Bold;
                 bonusText.fontStyle = TMPro.FontStyles.Bold;
-                // premiumText is given the secondary font but is not made bold here.
+                premiumText.fontStyle = TMPro.FontStyles.Bold;
                 bonusInfoText.fontStyle = TMPro.FontStyles.Bold;
             }
 
@@ -323,9 +323,8 @@ public class MapScene : BaseScene
                 city.onFingerMoved();
                 snowland.onFingerMoved();
                 bonus.onFingerMoved();
-                // hardcore and premium are released rather than moved while the finger is held.
-                hardcore.onFingerReleased();
-                premium.onFingerReleased();
+                hardcore.onFingerMoved();
+                premium.onFingerMoved();
 
                 Vector3 v3 = Camera.main.ScreenToWorldPoint(Input.mousePosition);
                 Vector2 touchPosition = new Vector2(v3.x, v3.y);

@@ -133,7 +133,8 @@ namespace UnityEngine
 
         public void SetActive(bool value) => activeSelf = value;
 
-        public T GetComponent<T>() => components.Where(c => !c.destroyed).OfType<T>().FirstOrDefault();
+        public T GetComponent<T>() => GetComponents<T>().FirstOrDefault();
+        public T[] GetComponents<T>() => components.Where(c => !c.destroyed).OfType<T>().ToArray();
 
         /// <summary>
         /// Awake runs at once, or after every object of a loading scene has its fields filled.
@@ -486,7 +487,7 @@ namespace UnityEngine
             scene = index;
             if (!scenes.TryGetValue(index, out Action build))
             {
-                Console.WriteLine("scene " + index + " is not in this build: left empty");
+                Console.WriteLine("no scene " + index + " in this build: left empty");
                 return;
             }
             loadingScene = true;
