@@ -349,7 +349,7 @@ namespace UnityEngine
             switch (Path.GetExtension(file))
             {
                 case ".txt":
-                    asset = new TextAsset { text = File.ReadAllText(file) };
+                    asset = new TextAsset { text = System.Text.Encoding.UTF8.GetString(bytes) };
                     break;
                 case ".prefab":
                     asset = new GameObject(name);
