@@ -228,7 +228,7 @@ public class MenuScene : BaseScene
 
     private void prepareSettingButtons()
     {
-        Vector2 settingsPos = settingsBar.transform.position;
+        Vector3 settingsPos = settingsBar.transform.position;
         // Sets the settings bar's x to the screen half width minus its own half width, so it sits
         // at the right edge.
         settingsPos.x = gameManager.screenHalfWidth - settingsBar.GetComponent<SpriteRenderer>().bounds.extents.x;

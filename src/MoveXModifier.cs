@@ -7,7 +7,7 @@ public class MoveXModifier : BaseModifier
 {
     private Transform transform;
 
-    private Vector2 tempPos;
+    private Vector3 tempPos;
 
     public MoveXModifier(Transform transform, float duration, float fromValue, float toValue)
         : this(transform, duration, fromValue, toValue, EaseLinear.getInstance)

@@ -7,7 +7,7 @@ public class ScaleModifier : BaseModifier
 {
     private Transform spriteTransform;
 
-    private Vector2 tempScale;
+    private Vector3 tempScale;
 
     public ScaleModifier(Transform spriteTransform, float duration, float fromValue, float toValue)
         : this(spriteTransform, duration, fromValue, toValue, EaseLinear.getInstance)

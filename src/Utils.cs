@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -48,17 +49,17 @@ public class Utils {
 	
 	public static void setPrefsVector3(string key, Vector3 value)
 	{
-		PlayerPrefs.SetString(key, value.x + "," + value.y + "," + value.z);
+		PlayerPrefs.SetString(key, string.Format(CultureInfo.InvariantCulture, "{0},{1},{2}", value.x, value.y, value.z));
 	}
 	
     /// <summary>
     /// The default is written in the same "x,y,z" form, so the same split and parse handle both
-    /// cases.
+    /// cases. Numbers are written and read with a decimal point whatever the device's locale.
     /// </summary>
     public static Vector3 getPrefsVector3(string key, Vector3 defaultValue)
     {
-        string stringValue = PlayerPrefs.GetString(key, defaultValue.x + "," + defaultValue.y + "," + defaultValue.z);
+        string stringValue = PlayerPrefs.GetString(key, string.Format(CultureInfo.InvariantCulture, "{0},{1},{2}", defaultValue.x, defaultValue.y, defaultValue.z));
         string[] parsedNumbers = stringValue.Split(',');
-        return new Vector3(float.Parse(parsedNumbers[0]), float.Parse(parsedNumbers[1]), float.Parse(parsedNumbers[2]));
+        return new Vector3(float.Parse(parsedNumbers[0], CultureInfo.InvariantCulture), float.Parse(parsedNumbers[1], CultureInfo.InvariantCulture), float.Parse(parsedNumbers[2], CultureInfo.InvariantCulture));
     }
 }

@@ -29,7 +29,7 @@ public class TweenTests
         Assert.Equal(1f + 2f * EaseElasticOut.getInstance.getPercentage(.5f, 1f), gameObject.transform.localScale.x, 4);
         Assert.False(scale.isFinished());
         scale.onUpdate(.7f);
-        Assert.Equal((3f, 3f), (gameObject.transform.localScale.x, gameObject.transform.localScale.y));
+        Assert.Equal(new Vector3(3f, 3f, 1f), gameObject.transform.localScale);
         Assert.True(scale.isFinished());
         scale.onUpdate(.5f);
         Assert.Equal(new[] { "started", "finished" }, listener.events);
@@ -48,12 +48,12 @@ public class TweenTests
     }
 
     [Fact]
-    public void moveXModifierKeepsY()
+    public void moveXModifierKeepsYAndZ()
     {
         GameObject gameObject = new GameObject("mover");
-        gameObject.transform.position = new Vector3(1f, 2f, 0f);
+        gameObject.transform.position = new Vector3(1f, 2f, 3f);
         new MoveXModifier(gameObject.transform, 1f, 1f, 5f).onUpdate(1f);
-        Assert.Equal(new Vector3(5f, 2f, 0f), gameObject.transform.position);
+        Assert.Equal(new Vector3(5f, 2f, 3f), gameObject.transform.position);
     }
 
     [Fact]
@@ -138,5 +138,18 @@ public class TweenTests
         Assert.Equal(new Vector3(1f, 2f, 3f), Utils.getPrefsVector3("position", new Vector3(1f, 2f, 3f)));
         Utils.setPrefsVector3("position", new Vector3(-1.5f, 0f, 7.25f));
         Assert.Equal(new Vector3(-1.5f, 0f, 7.25f), Utils.getPrefsVector3("position", Vector3.one));
+
+        System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+        try
+        {
+            Assert.Equal(new Vector3(.5f, 1f, 2f), Utils.getPrefsVector3("decimal comma", new Vector3(.5f, 1f, 2f)));
+            Utils.setPrefsVector3("position", new Vector3(-1.5f, 0f, 7.25f));
+            Assert.Equal(new Vector3(-1.5f, 0f, 7.25f), Utils.getPrefsVector3("position", Vector3.one));
+        }
+        finally
+        {
+            System.Globalization.CultureInfo.CurrentCulture = culture;
+        }
     }
 }
