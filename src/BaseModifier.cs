@@ -5,6 +5,7 @@
 public abstract class BaseModifier
 {
     private bool finished;
+    private bool started;
     private float secondsElapsed;
     
     private float valueSpan;
@@ -36,10 +37,11 @@ public abstract class BaseModifier
     {
         if (!this.finished)
         {
-            // A zero elapsed time marks the first update after construction or reset. The initial
-            // value is applied and the listener is told before the first step.
-            if (this.secondsElapsed == 0)
+            // On the first update after construction or reset, the initial value is applied and the
+            // listener is told before the first step.
+            if (!this.started)
             {
+                this.started = true;
                 this.onManagedInitialize();
                 this.onModifierStarted();
             }
@@ -120,6 +122,7 @@ public abstract class BaseModifier
     public void reset(float duration, float fromValue, float toValue)
     {
         this.finished = false;
+        this.started = false;
         this.secondsElapsed = 0;
 
         this.duration = duration;

@@ -488,7 +488,8 @@ public class MenuScene : BaseScene
 
     /// <summary>
     /// The banner ad is shown while the exit window is open and hidden when it closes; the play
-    /// collider is disabled so taps do not start the game.
+    /// collider is disabled so taps do not start the game, and stays so while the language window
+    /// is open.
     /// </summary>
     private void setExitWindowVisible(bool visible)
     {
@@ -502,6 +503,6 @@ public class MenuScene : BaseScene
         }
         exitWindow.SetActive(visible);
         exitVisible = visible;
-        playButtonCollider.enabled = !visible;
+        playButtonCollider.enabled = !visible && !languagesVisible;
     }
 }
