@@ -41,14 +41,14 @@ public class MapScene : BaseScene
     /// Extra horizontal travel allowed beyond the base clamp, from 6.4 minus the screen half width.
     /// Example: half width 5.0 gives 1.4, so x may range from -1.4 to 9.0.
     /// </summary>
-    private float yCameraOffset;
+    private float xCameraOffset;
 
     private void Awake()
     {
         gameManager = GameManager.getInstance;
         // Reads GameManager.getInstance again rather than the cached gameManager; both point at
         // the same instance here.
-        yCameraOffset = 6.4f - GameManager.getInstance.screenHalfWidth;
+        xCameraOffset = 6.4f - GameManager.getInstance.screenHalfWidth;
         
         initText();
         adjustBackButton();
@@ -64,9 +64,9 @@ public class MapScene : BaseScene
         // Runs after onUpdate has moved the camera, so a drag that overshoots in this frame is
         // pulled back before rendering.
         Vector3 clampedPosition = transform.position;
-        // The narrower the screen, the larger yCameraOffset and the wider the range the camera may
+        // The narrower the screen, the larger xCameraOffset and the wider the range the camera may
         // scroll sideways.
-        clampedPosition.x = Mathf.Clamp(clampedPosition.x, -yCameraOffset, 7.6f + yCameraOffset);
+        clampedPosition.x = Mathf.Clamp(clampedPosition.x, -xCameraOffset, 7.6f + xCameraOffset);
         // Vertical travel is fixed at 0 to 3 world units whatever the screen size.
         clampedPosition.y = Mathf.Clamp(clampedPosition.y, 0f, 3f);
         transform.position = clampedPosition;
